@@ -1,0 +1,11 @@
+using System.Web.Mvc;
+
+namespace Norvovex.Cms
+{
+    public class FilterConfig
+    {
+        public static void RegisterGlobalFilters(GlobalFilterCollection filters)
+        {
+        }
+    }
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using Norvovex.Cms.Abstraction;
+using Norvovex.Cms.Models;
+using Norvovex.Cms.Models.ViewModels;
+using System.Data.Entity;
+
+namespace Norvovex.Cms.Services
+{
+    public class CompanyService : BaseService
+    {
+        public DbSet<Enterpreneur> Context { get; }
+        public CompanyService()
+        {
+            Db = new SiteDataEntities();
+            Context = Db.Enterpreneurs;
+        }
+
+        public IQueryable<CompanyViewModel> GetAll()
+        {
+            return Db.Enterpreneurs.Select(x => new CompanyViewModel
+            {
+                Id = x.Id,
+                Company = x.Company,
+                PageName = x.PageName,
+                EstablishedOn = x.EstablishedOn,
+                Founders = x.Founders,
+                City = x.City,
+                Slogan = x.Slogan,
+                Description = x.Description,
+                Website = x.Website,
+                Program = x.Program,
+                ProgramDetails = x.ProgramDetails,
+                Phone = x.Phone,
+                Email = x.Email,
+                Sector = x.Sector,
+                FiledOfActivity = x.FiledOfActivity,
+                Logo = x.Logo,
+                CreatedOn = x.CreatedOn,
+                ModifiedOn = x.ModifiedOn,
+                KvkkPermissionDate = x.KvkkPermissionDate,
+                Visible = x.Visible,
+                Video = x.Video,
+            });
+        }
+
+        public CompanyViewModel Get(Guid id)
+        {
+            return GetAll().FirstOrDefault(x => x.Id == id);
+        }
+
+        public bool Create(CompanyViewModel model)
+        {
+            try
+            {
+                var cls = new Enterpreneur()
+                {
+                    Id = model.Id,
+                    Company = model.Company,
+                    PageName = model.PageName,
+                    EstablishedOn = model.EstablishedOn,
+                    Founders = model.Founders,
+                    City = model.City,
+                    Slogan = model.Slogan,
+                    Description = model.Description,
+                    Website = model.Website,
+                    Program = model.Program,
+                    ProgramDetails = model.ProgramDetails,
+                    Phone = model.Phone,
+                    Email = model.Email,
+                    Sector = model.Sector,
+                    FiledOfActivity = model.FiledOfActivity,
+                    Logo = model.Logo,
+                    CreatedOn = DateTime.Now,
+                    ModifiedOn = DateTime.Now,
+                    KvkkPermissionDate = model.KvkkPermissionDate,
+                    Visible = model.Visible,
+                    Video = model.Video,
+                };
+                Db.Enterpreneurs.Add(cls);
+                Db.SaveChanges();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public bool Update(CompanyViewModel model)
+        {
+            try
+            {
+                var cls = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
+                cls.Company = model.Company;
+                cls.PageName = model.PageName;
+                cls.EstablishedOn = model.EstablishedOn;
+                cls.Founders = model.Founders;
+                cls.City = model.City;
+                cls.Slogan = model.Slogan;
+                cls.Description = model.Description;
+                cls.Website = model.Website;
+                cls.Program = model.Program;
+                cls.ProgramDetails = model.ProgramDetails;
+                cls.Phone = model.Phone;
+                cls.Email = model.Email;
+                cls.Sector = model.Sector;
+                cls.FiledOfActivity = model.FiledOfActivity;
+                cls.Logo = model.Logo;
+                cls.ModifiedOn = DateTime.Now;
+                cls.KvkkPermissionDate = model.KvkkPermissionDate;
+                cls.Visible = model.Visible;
+                cls.Video = model.Video;
+                Db.SaveChanges();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public CompanyViewModel CreateUpdate(CompanyViewModel model)
+        {
+            if (model.Id == Guid.Empty)
+                model.Id = Guid.NewGuid();
+
+            if (GetAll().Any(x => x.Id == model.Id))
+            {
+                Update(model);
+            }
+            else
+            {
+                Create(model);
+            }
+
+            return model;
+        }
+
+        public void Delete(CompanyViewModel model)
+        {
+            var cls = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
+            Db.Enterpreneurs.Remove(cls);
+            Db.SaveChanges();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norvovex.Cms.HtmlHelpers
+{
+    public enum TextTransformType
+    {
+        None,
+        UpperCase,
+        LowerCase,
+        TitleCase
+    }
+}

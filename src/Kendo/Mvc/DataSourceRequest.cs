@@ -1,0 +1,8 @@
+using System;
+
+namespace Norvovex.Cms.Abstraction
+{
+    class DataSourceRequestAttribute : Attribute
+    {
+    }
+}

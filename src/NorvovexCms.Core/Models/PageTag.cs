@@ -1,0 +1,7 @@
+namespace Norvovex.Cms.Models
+{
+    public class PageTag
+    {
+        public string TagName { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Norvovex.Cms.Models
+{
+    public class SearchResult
+    {
+        public IEnumerable<SearchResultDocument> Data { get; set; }
+        public long Total { get; set; }
+        public string Errors { get; set; }
+    }
+}
