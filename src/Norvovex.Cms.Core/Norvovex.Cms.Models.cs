@@ -38,6 +38,7 @@ namespace Norvovex.Cms.Models
     
         public virtual User CreatedByUser { get; set; }
         public virtual User ModifiedByUser { get; set; }
+        public virtual User OwningUser { get; set; }
         public virtual PropertyValue SubePv { get; set; }
         public virtual ICollection<EntityProperty> EntityProperties { get; set; }
         public virtual PropertyValue RecordTypePv { get; set; }

@@ -71,20 +71,20 @@ namespace Norvovex.Cms
 				constraints: new {lang = langList}
 				);
 
-			//page
-			routes.MapRoute(
-				name: "page",
-				url: "{lang}/{permalink}",
-				defaults: new { controller = "Home", action = "PageContent" }, // Parameter defaults
-				constraints: new {lang = langList}
-				);
-
 			//page-extension
 			routes.MapRoute(
 				name: "page-extension",
 				url: "{lang}/{permalink}.{ext}",
 				defaults: new {controller = "Home", action = "PageContent"}, // Parameter defaults
 				constraints: new {lang = langList, ext = "html|htm|aspx|asp"}
+				);
+
+			//page
+			routes.MapRoute(
+				name: "page",
+				url: "{lang}/{permalink}",
+				defaults: new { controller = "Home", action = "PageContent" }, // Parameter defaults
+				constraints: new {lang = langList}
 				);
 
 			routes.MapRoute(

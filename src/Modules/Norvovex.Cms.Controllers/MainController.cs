@@ -208,7 +208,7 @@ namespace Norvovex.Cms.Controllers
                         continue;
 
                     DateTime modifed = p.ModifiedOn;
-                    var node = new SimpleSiteMap.SitemapNode(new Uri(url), modifed, SimpleSiteMap.SitemapFrequency.Daily, 0.5, true);
+                    var node = new SimpleSiteMap.SitemapNode(new Uri(ToAbsoluteUrl(url)), modifed, SimpleSiteMap.SitemapFrequency.Daily, 0.5, true);
                     lst.Add(node);
                 }
                 return lst;
@@ -260,12 +260,12 @@ namespace Norvovex.Cms.Controllers
             if (string.IsNullOrWhiteSpace(pageId) || string.IsNullOrWhiteSpace(file) || pageId.Trim().Length != 32)
                 return HttpNotFound();
 
-            string path = "/files/downloads/pagefiles/";
+            string path = "/files/downloads/PageFiles/";
 
             try
             {
                 Guid g = new Guid(pageId.Substring(0, 8) + "-" + pageId.Substring(8, 4) + "-" + pageId.Substring(12, 4) + "-" + pageId.Substring(16, 4) + "-" + pageId.Substring(20, 12));
-                path += "{" + g.ToString() + "}/files/" + file;
+                path += "{" + g.ToString() + "}/Files/" + file;
             }
             catch
             {
@@ -724,15 +724,16 @@ namespace Norvovex.Cms.Controllers
             return View(model);
         }
 
+        [HttpPost]
         public virtual async Task<ActionResult> Login(LoginViewModel model)
         {
-            ModelState.AddModelError("Login", "Invalid login credentials");
             if (model == null || !ModelState.IsValid)
                 return View(model);
 
 
 
             AppUser appUser = await GetUserLoginAsync(model);
+            ModelState.AddModelError("Login", "Invalid login credentials");
             if (appUser == null)
                 return View(model);
 

@@ -270,7 +270,7 @@ namespace Norvovex.Cms.Controllers
         {
             if (string.IsNullOrWhiteSpace(fullname) || string.IsNullOrWhiteSpace(email))
             {
-                return Ok(new GenericApiResult()
+                return Ok(new ApiResult()
                 {
                     Success = false,
                     Message = "Fullname or Email cannot be null!",
@@ -296,7 +296,7 @@ namespace Norvovex.Cms.Controllers
                     }
                     
                 }
-                return Ok(new GenericApiResult()
+                return Ok(new ApiResult()
                 {
                     Success = true,
                     StatusCode = 200
@@ -304,7 +304,7 @@ namespace Norvovex.Cms.Controllers
             }
             catch (Exception ex)
             {
-                return Ok(new GenericApiResult()
+                return Ok(new ApiResult()
                 {
                     Success = false,
                     StatusCode = 500,

@@ -180,7 +180,8 @@ namespace Norvovex.Cms.HtmlHelpers
             var server = htmlHelper.ViewContext.HttpContext.Server;
             var fileInfo = new FileDownloadInfo(server.MapPath(path));
             var urlHelper = new UrlHelper(htmlHelper.ViewContext.RequestContext);
-            var url = urlHelper.Action("Main", "DownloadPageFile", new { path = path.Replace("~", "") });
+            var pageFile = System.Text.RegularExpressions.Regex.Match(path, @"\{?([0-9a-fA-F-]{36})\}?/Files/(.+)$");
+            var url = pageFile.Success ? urlHelper.Action("DownloadPageFile", "Home", new { pageId = new Guid(pageFile.Groups[1].Value).ToString("N"), file = pageFile.Groups[2].Value }) : urlHelper.Content(path);
 
             var fileUrl = new TagBuilder("a");
             

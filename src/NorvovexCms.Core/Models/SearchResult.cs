@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Norvovex.Cms.Models.Performans.Cloud.Search;
 
 namespace Norvovex.Cms.Models
 {

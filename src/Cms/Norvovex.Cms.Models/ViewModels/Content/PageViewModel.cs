@@ -176,7 +176,7 @@ namespace Norvovex.Cms.Models.ViewModels
 
         public string OldUrl { get; set; }
 
-        public object Xdata { get; set; }
+        public dynamic Xdata { get; set; }
 
         public DateTime CreatedOn { get; set; }
 

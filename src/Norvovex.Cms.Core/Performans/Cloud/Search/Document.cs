@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Norvovex.Cms.Models.Performans.Cloud.Search
 {
-    public class Document
+    public class SearchResultDocument
     {
         public string ExternalId { get; set; }
         public string Name { get; set; }

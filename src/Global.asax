@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Norvovex.Cms.MvcApplication" Language="C#" %>

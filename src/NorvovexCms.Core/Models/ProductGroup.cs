@@ -1,0 +1,6 @@
+namespace Norvovex.Cms.Models
+{
+    public class ProductGroup
+    {
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for Microsoft.Ajax.Utilities (WebGrease), which no package registry serves here: only the member this
+// project calls, written from its callers (KnowledgeBaseService: ForEach on an IEnumerable). On a List<T> the
+// instance method List<T>.ForEach is chosen by the compiler, as it would be with the original.
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.Ajax.Utilities
+{
+    public static class ForEachExtension
+    {
+        /// <summary>Runs the action on every item, in order.</summary>
+        public static void ForEach<T>(this IEnumerable<T> sequence, Action<T> action)
+        {
+            if (sequence == null) throw new ArgumentNullException(nameof(sequence));
+            if (action == null) throw new ArgumentNullException(nameof(action));
+            foreach (var item in sequence)
+                action(item);
+        }
+    }
+}
