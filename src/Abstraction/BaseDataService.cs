@@ -69,6 +69,12 @@ namespace Norvovex.Cms.Abstraction
                 vm.CreatedOn = DateTime.Now;
                 entity = DbContext.Add(Activator.CreateInstance<T>());
             }
+            else
+            {
+                var stored = Copy(entity, Activator.CreateInstance<TEntity>());
+                vm.CreatedBy = stored.CreatedBy;
+                vm.CreatedOn = stored.CreatedOn;
+            }
             vm.ModifiedBy = CurrentUser?.Id ?? Guid.Empty;
             vm.ModifiedOn = DateTime.Now;
             Copy(vm, entity);

@@ -194,7 +194,7 @@ CREATE TABLE IF NOT EXISTS EntityProperties (
   Id uniqueidentifier NOT NULL,
   EntityId uniqueidentifier NOT NULL,
   PropertyType int NOT NULL,
-  "Value" nvarchar NULL,
+  "Value" nvarchar NULL COLLATE NOCASE, -- compared without case, as SQL Server's default collation does (KnowledgeBaseService.Search's tags)
   PRIMARY KEY (Id)
 );
 

@@ -14,7 +14,7 @@ namespace Norvovex.Cms.Models
             SQLiteFunction.RegisterFunction(typeof(CharIndex));
         }
 
-        // CHARINDEX(needle, haystack): the 1-based position of needle, 0 when it is missing
+        // CHARINDEX(needle, haystack): the 1-based position of needle, 0 when it is missing; without case, as SQL Server compares
         [SQLiteFunction(Name = "CHARINDEX", Arguments = 2, FuncType = FunctionType.Scalar)]
         private class CharIndex : SQLiteFunction
         {
@@ -22,7 +22,7 @@ namespace Norvovex.Cms.Models
             {
                 if (args[0] == null || args[0] is DBNull || args[1] == null || args[1] is DBNull)
                     return null;
-                return (long)(args[1].ToString().IndexOf(args[0].ToString(), StringComparison.Ordinal) + 1);
+                return (long)(args[1].ToString().IndexOf(args[0].ToString(), StringComparison.OrdinalIgnoreCase) + 1);
             }
         }
     }

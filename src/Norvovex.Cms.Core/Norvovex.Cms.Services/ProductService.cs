@@ -55,7 +55,7 @@ namespace Norvovex.Cms.Services
             {
                 var entity = new Product()
                 {
-                    Id = Guid.NewGuid(),
+                    Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id,
                     Code = model.Code,
                     Name = model.Name,
                     NameEn = model.NameEn,
