@@ -306,10 +306,8 @@ namespace Norvovex.Cms.Tests
         [Fact]
         public void InMemoryCache_CallsBackOncePerKey()
         {
-            // by reflection: the overloads name CacheItemPolicy, of System.Runtime.Caching, which the tests do not reference
-            var get = typeof(InMemoryCache).GetMethods().Single(x => x.Name == "Get" && x.GetParameters().Length == 2).MakeGenericMethod(typeof(string));
             var calls = 0;
-            string Get(object key) => (string)get.Invoke(null, new object[] { key, new Func<string>(() => "value " + ++calls) });
+            string Get(object key) => InMemoryCache.Get(key, () => "value " + ++calls);
 
             var key = new { cache = Guid.NewGuid() };
             Assert.Equal("value 1", Get(key));

@@ -709,14 +709,14 @@ namespace Norvovex.Cms.Controllers
 
         public virtual async Task<ActionResult> Logout()
         {
-            await Task.Delay(1);
+            await Task.FromResult(0);
             SigninManager.IdentitySignout();
             return Redirect(string.Format("/{0}/login", ViewBag.Lang));
         }
 
         public virtual async Task<ActionResult> Login(string returnUrl)
         {
-            await Task.Delay(1);
+            await Task.FromResult(0);
             var model = new LoginViewModel
             {
                 ReturnUrl = returnUrl

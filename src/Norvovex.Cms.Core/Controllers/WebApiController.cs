@@ -88,7 +88,7 @@ namespace Norvovex.Cms.Controllers
                     {
                         dateString += startDate.ToString("dd MMMM yyyy", culture);
                     }
-                    else if (startDate.Month == endDate.Month && startDate != endDate)
+                    else if (startDate.Month == endDate.Month && startDate != endDate && startDate.Year == endDate.Year)
                     {
                         dateString += startDate.Day + "-" + endDate.Day + " " + startDate.ToString("MMMM yyyy", culture);
                     }

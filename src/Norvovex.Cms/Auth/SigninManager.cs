@@ -15,6 +15,7 @@ namespace Norvovex.Cms.Auth
 
         public static void IdentitySignin(AppUser user, bool isPersistent)
         {
+            FormsAuthentication.Initialize(); // on Mono, Timeout is zero until the configuration has been read
             var ticket = new FormsAuthenticationTicket(1, user.Name, DateTime.Now, DateTime.Now.Add(FormsAuthentication.Timeout), isPersistent, JsonConvert.SerializeObject(user));
             var cookie = new HttpCookie(FormsAuthentication.FormsCookieName, FormsAuthentication.Encrypt(ticket)) { HttpOnly = true };
             if (isPersistent)

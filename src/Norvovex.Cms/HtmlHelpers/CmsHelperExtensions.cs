@@ -70,7 +70,7 @@ namespace Norvovex.Cms.HtmlHelpers
                 var tag = new TagBuilder("a");
                 tag.MergeAttributes(attributes);
                 tag.SetInnerText(parent?.Title ?? "");
-                tag.Attributes.Add("href", parent?.Url ?? "#");
+                tag.Attributes.Add("href", parent != null ? FormatUrl(parent.Url) : "#");
                 if (!string.IsNullOrWhiteSpace(parent?.Target))
                     tag.Attributes.Add("target", parent.Target);
                 return new MvcHtmlString(tag.ToString());
