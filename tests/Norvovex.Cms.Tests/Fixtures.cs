@@ -39,15 +39,18 @@ namespace Norvovex.Cms.Tests
     }
 
     // the database of the tests that call the program's classes directly
-    public class DbFixture
+    public class DbFixture : IDisposable
     {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "nvx-db-" + Guid.NewGuid().ToString("N"));
+
         public DbFixture()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "nvx-db-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Paths.CreateDatabase(Path.Combine(dir, "test.db"));
-            AppDomain.CurrentDomain.SetData("DataDirectory", dir);
+            Directory.CreateDirectory(_dir);
+            Paths.CreateDatabase(Path.Combine(_dir, "test.db"));
+            AppDomain.CurrentDomain.SetData("DataDirectory", _dir);
         }
+
+        public void Dispose() => Directory.Delete(_dir, true);
     }
 
     [CollectionDefinition("db")]
@@ -108,6 +111,7 @@ namespace Norvovex.Cms.Tests
             Client.Dispose();
             Paths.Run("kill", $"-TERM -- -{_process.Id}");
             _process.WaitForExit(10000);
+            Directory.Delete(Root, true);
         }
     }
 

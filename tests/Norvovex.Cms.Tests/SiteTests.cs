@@ -111,8 +111,8 @@ namespace Norvovex.Cms.Tests
         [Fact]
         public void PageContent_ListsACategoryByItsSortAndPageSize()
         {
-            Assert.Matches("(?s)<ul class=\"category-pages\">\\s*<li><a href=\"/tr/alt-c\".*<li><a href=\"/tr/alt-b\"[^<]*</a>[^<]*</li>\\s*</ul>\\s*<nav class=\"pager\">", Text("/tr/kategori"));
-            Assert.Matches("(?s)<ul class=\"category-pages\">\\s*<li><a href=\"/tr/alt-a\"[^<]*</a>[^<]*</li>\\s*</ul>", Text("/tr/kategori?page=2"));
+            Assert.Matches("(?s)<ul class=\"category-pages\">\\s*<li>\\s*<a href=\"/tr/alt-c\".*<li>\\s*<a href=\"/tr/alt-b\"[^<]*</a>[^<]*</li>\\s*</ul>\\s*<nav class=\"pager\">", Text("/tr/kategori"));
+            Assert.Matches("(?s)<ul class=\"category-pages\">\\s*<li>\\s*<a href=\"/tr/alt-a\"[^<]*</a>[^<]*</li>\\s*</ul>", Text("/tr/kategori?page=2"));
         }
 
         [Fact]
