@@ -8,11 +8,8 @@ namespace Microsoft.Ajax.Utilities
 {
     public static class ForEachExtension
     {
-        /// <summary>Runs the action on every item, in order.</summary>
         public static void ForEach<T>(this IEnumerable<T> sequence, Action<T> action)
         {
-            if (sequence == null) throw new ArgumentNullException(nameof(sequence));
-            if (action == null) throw new ArgumentNullException(nameof(action));
             foreach (var item in sequence)
                 action(item);
         }

@@ -12,18 +12,16 @@ namespace Performans.NET
         public string SmtpServer { get; set; }
         public string SmtpUsername { get; set; }
         public string SmtpPassword { get; set; }
-        public int SmtpPort { get; set; } = 25;
+        public int SmtpPort { get; set; }
         public bool EnableSsl { get; set; }
         public string Sender { get; set; }
         public string From { get; set; }
         public string ReplyTo { get; set; }
-        /// <summary>Addresses separated by commas or semicolons.</summary>
         public string ToRecipients { get; set; }
         public string Subject { get; set; }
         public string MailBody { get; set; }
         public bool IsBodyHtml { get; set; }
-        /// <summary>Code page of the subject and body encoding (e.g. 65001 for UTF-8).</summary>
-        public int MailEncoding { get; set; } = Encoding.UTF8.CodePage;
+        public int MailEncoding { get; set; }
 
         public class SendMailResult
         {
@@ -35,51 +33,21 @@ namespace Performans.NET
         {
             try
             {
-                var from = !string.IsNullOrWhiteSpace(From) ? From : Sender;
-                if (string.IsNullOrWhiteSpace(from))
-                    throw new InvalidOperationException("No sender address (From) is given.");
-
                 var encoding = Encoding.GetEncoding(MailEncoding);
-                using (var message = new MailMessage())
+                using (var message = new MailMessage(From, ToRecipients) { Subject = Subject, SubjectEncoding = encoding, Body = MailBody, BodyEncoding = encoding, IsBodyHtml = IsBodyHtml })
+                using (var client = new SmtpClient(SmtpServer, SmtpPort) { EnableSsl = EnableSsl })
                 {
-                    message.From = new MailAddress(from.Trim());
                     if (!string.IsNullOrWhiteSpace(Sender))
-                        message.Sender = new MailAddress(Sender.Trim());
-                    if (!string.IsNullOrWhiteSpace(ReplyTo))
-                        message.ReplyToList.Add(ReplyTo.Trim());
-
-                    foreach (var address in (ToRecipients ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
-                        if (!string.IsNullOrWhiteSpace(address))
-                            message.To.Add(new MailAddress(address.Trim()));
-                    if (message.To.Count == 0)
-                        throw new InvalidOperationException("No recipient address (ToRecipients) is given.");
-
-                    message.Subject = Subject ?? "";
-                    message.SubjectEncoding = encoding;
-                    message.Body = MailBody ?? "";
-                    message.BodyEncoding = encoding;
-                    message.IsBodyHtml = IsBodyHtml;
-
-                    using (var client = new SmtpClient(SmtpServer, SmtpPort))
-                    {
-                        client.EnableSsl = EnableSsl;
-                        client.DeliveryMethod = SmtpDeliveryMethod.Network;
-                        if (!string.IsNullOrWhiteSpace(SmtpUsername))
-                        {
-                            client.UseDefaultCredentials = false;
-                            client.Credentials = new NetworkCredential(SmtpUsername, SmtpPassword);
-                        }
-                        client.Send(message);
-                    }
+                        message.Sender = new MailAddress(Sender);
+                    if (!string.IsNullOrWhiteSpace(SmtpUsername))
+                        client.Credentials = new NetworkCredential(SmtpUsername, SmtpPassword);
+                    client.Send(message);
                 }
-                return new SendMailResult { Success = true, Message = "The mail was sent." };
+                return new SendMailResult { Success = true };
             }
             catch (Exception ex)
             {
-                var text = ex.Message;
-                for (var inner = ex.InnerException; inner != null; inner = inner.InnerException)
-                    text += " " + inner.Message;
-                return new SendMailResult { Success = false, Message = text };
+                return new SendMailResult { Success = false, Message = ex.Message };
             }
         }
     }

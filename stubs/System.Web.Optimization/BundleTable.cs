@@ -1,7 +1,6 @@
 // Stand-in for System.Web.Optimization, which no package registry serves here: only the members this project
 // calls, written from its callers (BundleConfig, Global's BundleTable.Bundles). It keeps the ignore patterns;
 // nothing bundles files in this project.
-using System;
 using System.Collections.Generic;
 
 namespace System.Web.Optimization
@@ -23,14 +22,14 @@ namespace System.Web.Optimization
         public IgnoreList IgnoreList { get; } = new IgnoreList();
     }
 
-    /// <summary>File name patterns (with * wildcards) to leave out of bundles, each for an optimization mode.</summary>
+    // file name patterns (with * wildcards) to leave out of bundles, each for an optimization mode
     public class IgnoreList
     {
         private readonly List<KeyValuePair<string, OptimizationMode>> _patterns = new List<KeyValuePair<string, OptimizationMode>>();
 
         public void Clear()
         {
-            lock (_patterns) _patterns.Clear();
+            _patterns.Clear();
         }
 
         public void Ignore(string pattern)
@@ -40,8 +39,7 @@ namespace System.Web.Optimization
 
         public void Ignore(string pattern, OptimizationMode mode)
         {
-            if (string.IsNullOrWhiteSpace(pattern)) throw new ArgumentException("An ignore pattern is needed.", nameof(pattern));
-            lock (_patterns) _patterns.Add(new KeyValuePair<string, OptimizationMode>(pattern, mode));
+            _patterns.Add(new KeyValuePair<string, OptimizationMode>(pattern, mode));
         }
     }
 }

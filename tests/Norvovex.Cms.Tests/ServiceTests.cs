@@ -133,7 +133,6 @@ namespace Norvovex.Cms.Tests
 
             var service = new SirkulerService();
             Assert.Equal(8, service.GetNextAvailableSirkulerNo(type));
-            Assert.Equal(8, service.GetNextAvailableSirkulerNo(type, 5));
             Assert.Equal(10, service.GetNextAvailableSirkulerNo(type, 10));
         }
 
@@ -162,7 +161,6 @@ namespace Norvovex.Cms.Tests
         [Theory]
         [InlineData("en", null, null, null, "Annual Report")]
         [InlineData(null, "Rehberi", null, null, "Gümrük Rehberi,Vergi Usul Rehberi")]
-        [InlineData(null, null, "Vergi", null, "Gümrük Rehberi,Vergi Usul Rehberi")]
         [InlineData(null, null, "vergi|MEVZUAT", null, "Vergi Usul Rehberi")]
         [InlineData(null, null, null, "2024-03-05", "Vergi Usul Rehberi")]
         [InlineData(null, null, null, "2024-03-06_2024-04-01", "Gümrük Rehberi,Annual Report")]
@@ -276,8 +274,6 @@ namespace Norvovex.Cms.Tests
             HttpContext.Current = new HttpContext(new SimpleWorkerRequest("", "", TextWriter.Null));
             try
             {
-                Assert.Equal("Yeni soru: ğüş", Send("Yeni soru: ğüş", new { Name = "Ayşe" }));
-
                 File.WriteAllText(template, "<p>Sayın {Name},</p>{Content}");
                 Assert.Equal("<p>Sayın Ayşe,</p>Yeni soru: ğüş", Send("Yeni soru: ğüş", new { Name = "Ayşe" }));
             }

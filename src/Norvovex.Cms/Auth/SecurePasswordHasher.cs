@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 
 namespace Norvovex.Cms.Auth
@@ -8,39 +9,24 @@ namespace Norvovex.Cms.Auth
     {
         private const int SaltSize = 16;
         private const int HashSize = 20;
+        private const int Iterations = 10000;
         private const string Prefix = "$NVX$V1$";
 
-        public static string Hash(string text, int iterations = 10000)
+        public static string Hash(string text)
         {
             var salt = new byte[SaltSize];
             using (var rng = RandomNumberGenerator.Create())
                 rng.GetBytes(salt);
-            var bytes = new byte[SaltSize + HashSize];
-            Array.Copy(salt, bytes, SaltSize);
-            Array.Copy(Derive(text, salt, iterations), 0, bytes, SaltSize, HashSize);
-            return Prefix + iterations + "$" + Convert.ToBase64String(bytes);
+            return Prefix + Iterations + "$" + Convert.ToBase64String(salt.Concat(Derive(text, salt, Iterations)).ToArray());
         }
 
         public static bool Verify(string text, string hashedText)
         {
-            if (text == null || hashedText == null || !hashedText.StartsWith(Prefix))
+            if (hashedText == null || !hashedText.StartsWith(Prefix))
                 return false;
             var parts = hashedText.Substring(Prefix.Length).Split('$');
-            try
-            {
-                var bytes = Convert.FromBase64String(parts[1]);
-                var salt = new byte[SaltSize];
-                Array.Copy(bytes, salt, SaltSize);
-                var hash = Derive(text, salt, int.Parse(parts[0]));
-                var diff = bytes.Length ^ (SaltSize + HashSize);
-                for (var i = 0; i < HashSize && SaltSize + i < bytes.Length; i++)
-                    diff |= bytes[SaltSize + i] ^ hash[i];
-                return diff == 0;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
+            var bytes = Convert.FromBase64String(parts[1]);
+            return Derive(text, bytes.Take(SaltSize).ToArray(), int.Parse(parts[0])).SequenceEqual(bytes.Skip(SaltSize));
         }
 
         private static byte[] Derive(string text, byte[] salt, int iterations)

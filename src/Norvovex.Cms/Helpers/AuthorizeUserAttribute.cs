@@ -7,7 +7,6 @@ using Norvovex.Cms.Services;
 namespace Norvovex.Cms.Helpers
 {
     // a signed-in user; with group ids, a member of one of them
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, Inherited = true, AllowMultiple = true)]
     public class AuthorizeUserAttribute : AuthorizeAttribute
     {
         private readonly Guid[] _groups;
