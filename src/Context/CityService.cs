@@ -95,11 +95,11 @@ namespace Norvovex.Cms.Services
 
             if (GetAll().Any(x => x.Id == model.Id))
             {
-                Update(model);
+                if (!Update(model)) return null;
             }
             else
             {
-                Create(model);
+                if (!Create(model)) return null;
             }
 
             return model;
@@ -108,6 +108,8 @@ namespace Norvovex.Cms.Services
         public void Delete(CityViewModel model)
         {
             var cls = Db.Cities.FirstOrDefault(x => x.Id == model.Id);
+            if (cls == null)
+                return;
             Db.Cities.Remove(cls);
             Db.SaveChanges();
         }

@@ -127,11 +127,11 @@ namespace Norvovex.Cms.Services
 
             if (GetAll().Any(x => x.Id == model.Id))
             {
-                Update(model);
+                if (!Update(model)) return null;
             }
             else
             {
-                Create(model);
+                if (!Create(model)) return null;
             }
 
             return model;
@@ -140,6 +140,8 @@ namespace Norvovex.Cms.Services
         public void Delete(CompanyViewModel model)
         {
             var cls = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
+            if (cls == null)
+                return;
             Db.Enterpreneurs.Remove(cls);
             Db.SaveChanges();
         }

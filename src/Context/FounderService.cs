@@ -88,11 +88,11 @@ namespace Norvovex.Cms.Services
 
             if (GetAll().Any(x => x.Id == model.Id))
             {
-                Update(model);
+                if (!Update(model)) return null;
             }
             else
             {
-                Create(model);
+                if (!Create(model)) return null;
             }
 
             return model;
@@ -101,6 +101,8 @@ namespace Norvovex.Cms.Services
         public void Delete(FounderViewModel model)
         {
             var cls = Db.Founders.FirstOrDefault(x => x.Id == model.Id);
+            if (cls == null)
+                return;
             Db.Founders.Remove(cls);
             Db.SaveChanges();
         }

@@ -110,7 +110,7 @@ namespace Norvovex.Cms.Tests
             var id = new SirkulerService().CreateUpdate(Circular(Guid.Empty, 501, 6101, now), ServiceData.Properties(1, "a", "b")).ID;
             new SirkulerService().CreateUpdate(Circular(Guid.NewGuid(), 502, 6101, now, active: false), null);
 
-            var vm = new SirkulerService().GetAllAsVm().Single(x => x.Id == id);
+            var vm = Assert.Single(new SirkulerService().GetAllAsVm(x => x.Id == id));
             Assert.Equal(new object[] { "Merkez", "merkez@norvovex.local", "Genelge", "Üye Bir", "Bilgi İşlem", 2 },
                 new object[] { vm.SubeName, vm.SubeEmail, vm.RecordTypeText, vm.OwningUserNameSurname, vm.OwningUserDepartmentName, vm.SirkulerProperties.Count() });
             Assert.Equal(new[] { 501 }, new SirkulerService().GetAllActive().Where(x => x.No > 500 && x.No < 510).Select(x => x.No).ToList());
@@ -161,6 +161,7 @@ namespace Norvovex.Cms.Tests
         [Theory]
         [InlineData("en", null, null, null, "Annual Report")]
         [InlineData(null, "Rehberi", null, null, "Gümrük Rehberi,Vergi Usul Rehberi")]
+        [InlineData(null, "tebliğ", null, null, "Vergi Usul Rehberi")]
         [InlineData(null, null, "vergi|MEVZUAT", null, "Vergi Usul Rehberi")]
         [InlineData(null, null, null, "2024-03-05", "Vergi Usul Rehberi")]
         [InlineData(null, null, null, "2024-03-06_2024-04-01", "Gümrük Rehberi,Annual Report")]
@@ -191,7 +192,7 @@ namespace Norvovex.Cms.Tests
             new KnowledgeBaseService { CurrentUser = ServiceData.User }.CreateUpdate(file);
 
             var db = new KnowledgeBaseService();
-            Assert.Equal("kurulus-yonetmeligi", db.GetAsVm(file.Id).Permalink);
+            Assert.Equal("kurulus-yonetmeligi", Assert.Single(db.GetAllAsVm(x => x.Id == file.Id)).Permalink);
             Assert.Equal(new[] { "Yönetmelik" }, db.Db.EntityProperties.Where(x => x.EntityId == file.Id).Select(x => x.Value).ToArray());
             Assert.Equal(Defaults.Groups.Everyone, db.Db.KbSecurities.Single(x => x.FileId == file.Id).UserGroupId);
             var category = db.GetPropertyValues("KbCategory").Single(x => x.Text == "Yönetmelik");
@@ -211,7 +212,7 @@ namespace Norvovex.Cms.Tests
             answer.Answer = "09:00-18:00";
             new AnswerService { CurrentUser = ServiceData.User }.CreateUpdate(answer);
 
-            var stored = Assert.Single(new AnswerService().GetAllAsVm().Where(x => x.TicketId == ticket));
+            var stored = Assert.Single(new AnswerService().GetAllAsVm(x => x.TicketId == ticket));
             Assert.Equal((answer.Id, "09:00-18:00", "Üye Bir"), (stored.Id, stored.Answer, new AnswerService().GetAsVm(answer.Id).CreatedByName));
         }
     }
@@ -294,7 +295,7 @@ namespace Norvovex.Cms.Tests
             for (var i = 0; i < 50; i++)
             {
                 var password = Functions.GeneratePassword(12, requireNonLetterOrDigit: true);
-                Assert.True(password.Length >= 12, password);
+                Assert.True(password.Length == 12, password);
                 Assert.True(password.Any(char.IsLower) && password.Any(char.IsUpper) && password.Any(char.IsDigit) && !password.All(char.IsLetterOrDigit), password);
             }
         }

@@ -11,7 +11,8 @@ namespace Norvovex.Cms.Abstraction
         {
             String password = String.Empty;
 
-            while (password.Length != passwordLength)
+            // room is left for each required kind of character that the loop has not drawn yet
+            while (password.Length + (requireDigit ? 1 : 0) + (requireLowercase ? 1 : 0) + (requireUppercase ? 1 : 0) + (requireNonLetterOrDigit ? 1 : 0) < passwordLength)
             {
                 int i = NextRandom(48, 122);
 

@@ -16,7 +16,7 @@ namespace Norvovex.Cms.Services
 	{
 		public override IQueryable<KbFileViewModel> GetAllAsVm(Expression<Func<KbFileViewModel, bool>> predicate = null)
 		{
-			return GetAll().Select(x => new KbFileViewModel
+			var query = GetAll().Select(x => new KbFileViewModel
 			{
 				Id = x.Id,
 				Permalink = x.Permalink,
@@ -26,7 +26,7 @@ namespace Norvovex.Cms.Services
 				FilePath = x.FilePath,
 				FileSize = x.FileSize,
 				FileImage = x.FileImage,
-				FileContent = null,
+				FileContent = x.FileContent,
 				Language = x.Language,
 				Status = x.Status,
 				PublishDate = x.PublishDate,
@@ -41,6 +41,7 @@ namespace Norvovex.Cms.Services
 				ModifiedByName = x.ModifiedByUser.NameSurname,
 				ModifiedByUserName = x.ModifiedByUser.UserName,
 			});
+			return predicate == null ? query : query.Where(predicate);
 		}
 
 		public override KbFileViewModel GetAsVm(Guid id)
@@ -87,8 +88,8 @@ namespace Norvovex.Cms.Services
 					if (DateTime.TryParse(rawDate[0], out sd) && DateTime.TryParse(rawDate[1], out ed))
 					{
 						sd = sd.Date;
-						ed = ed.Date;
-						vm = vm.Where(x => x.PublishDate >= sd && x.PublishDate <= ed);
+						ed = ed.Date.AddDays(1);
+						vm = vm.Where(x => x.PublishDate >= sd && x.PublishDate < ed);
 					}
 				}
 			}

@@ -133,11 +133,11 @@ namespace Norvovex.Cms.Services
 
             if (GetAll().Any(x => x.Id == model.Id))
             {
-                Update(model);
+                if (!Update(model)) return null;
             }
             else
             {
-                Create(model);
+                if (!Create(model)) return null;
             }
 
             return model;
@@ -146,6 +146,8 @@ namespace Norvovex.Cms.Services
         public void Delete(ProductViewModel model)
         {
             var obj = Db.Products.FirstOrDefault(x => x.Id == model.Id);
+            if (obj == null)
+                return;
             Db.Products.Remove(obj);
             Db.SaveChanges();
         }
@@ -155,6 +157,7 @@ namespace Norvovex.Cms.Services
             try
             {
                 var entity = Db.Products.FirstOrDefault(x => x.Code == model.Code);
+                model.Id = entity.Id;
                 entity.Code = model.Code;
                 entity.Name = model.Name;
                 entity.NameEn = model.NameEn;
@@ -194,11 +197,11 @@ namespace Norvovex.Cms.Services
 
             if (GetAll().Any(x => x.Code == model.Code))
             {
-                UpdateExcel(model);
+                if (!UpdateExcel(model)) return null;
             }
             else
             {
-                Create(model);
+                if (!Create(model)) return null;
             }
 
             return model;
@@ -207,6 +210,8 @@ namespace Norvovex.Cms.Services
         public void DeleteExcel(ProductViewModel model)
         {
             var obj = Db.Products.FirstOrDefault(x => x.Code == model.Code);
+            if (obj == null)
+                return;
             Db.Products.Remove(obj);
             Db.SaveChanges();
         }

@@ -15,7 +15,7 @@ namespace Norvovex.Cms.Services
 
         public override IQueryable<SirkulerViewModel> GetAllAsVm(Expression<Func<SirkulerViewModel, bool>> predicate = null)
         {
-            return GetAll().Select(s => new SirkulerViewModel
+            var query = GetAll().Select(s => new SirkulerViewModel
             {
                 Id = s.ID,
                 Lang = s.Lang,
@@ -50,6 +50,7 @@ namespace Norvovex.Cms.Services
                 ModifiedByName = (s.ModifiedByUser != null ? s.ModifiedByUser.NameSurname : null),
                 ModifiedByUserName = (s.ModifiedByUser != null ? s.ModifiedByUser.UserName : null)
             });
+            return predicate == null ? query : query.Where(predicate);
         }
 
         public IQueryable<Sirkuler> GetAllActive()

@@ -13,7 +13,7 @@ namespace Norvovex.Cms.Services
 	{
 		public override IQueryable<TicketResponseViewModel> GetAllAsVm(Expression<Func<TicketResponseViewModel, bool>> predicate = null)
 		{
-			return GetAll().Select(x => new TicketResponseViewModel
+			var query = GetAll().Select(x => new TicketResponseViewModel
 			{
 				Id = x.Id,
 				TicketId = x.TicketId,
@@ -27,6 +27,7 @@ namespace Norvovex.Cms.Services
 				ModifiedByName = x.ModifiedByUser.NameSurname,
 				ModifiedByUserName = x.ModifiedByUser.UserName
 			});
+			return predicate == null ? query : query.Where(predicate);
 		}
 
 		public override TicketResponseViewModel GetAsVm(Guid id)
