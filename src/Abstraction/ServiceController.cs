@@ -22,5 +22,11 @@ namespace Norvovex.Cms.Abstraction
             DataService.Dispose();
             base.OnResultExecuted(filterContext);
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            DataService?.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }

@@ -64,9 +64,10 @@ namespace Norvovex.Cms.Controllers
             if (!path.StartsWith("~/"))
                 path = "~/" + path;
 
-            string fPath = Server.MapPath(path);
+            string fPath = Path.GetFullPath(Server.MapPath(path));
 
-            if (!System.IO.File.Exists(fPath))
+            // only the files under ~/files/downloads
+            if (!fPath.StartsWith(Path.GetFullPath(Server.MapPath("~/files/downloads")) + Path.DirectorySeparatorChar) || !System.IO.File.Exists(fPath))
                 return new HttpNotFoundResult();
 
             string fileName = Path.GetFileName(fPath);

@@ -44,7 +44,7 @@ namespace Norvovex.Cms.Controllers
                 return RedirectToAction("Index");
 
             var model = DataService.GetAsVm(id.Value);
-            if (model == null)
+            if (model == null || model.CreatedBy != DataService.CurrentUser.Id)
                 return RedirectToAction("Index");
 
             return View(model);
@@ -64,6 +64,8 @@ namespace Norvovex.Cms.Controllers
             var model = new TicketViewModel();
             if (id.HasValue)
                 model = DataService.GetAsVm(id.Value);
+            if (id.HasValue && model != null && model.CreatedBy != DataService.CurrentUser.Id)
+                return RedirectToAction("Index");
 
             return View(model);
         }
@@ -77,12 +79,19 @@ namespace Norvovex.Cms.Controllers
             if (!ModelState.IsValid)
                 return RedirectToAction("Index");
 
+            var stored = DataService.Get(model.Id);
+            if (stored != null && stored.CreatedBy != DataService.CurrentUser.Id)
+                return RedirectToAction("Index");
+
             DataService.CreateUpdate(model);
 
-            string fromEmail = ConfigurationManager.AppSettings["app:supportticket:smtp:from"];
-            string toEmail = ConfigurationManager.AppSettings["app:supportticket:smtp:createticket:to"];
-            string emailBody = $"Bilgi danışma merkezinde yeni bir soru soruldu.";
-            _messageService.SendEmail(toEmail, fromEmail, emailBody, "Bilgi Danışma Merkezi Yeni Soru", true, null);
+            if (stored == null)
+            {
+                string fromEmail = ConfigurationManager.AppSettings["app:supportticket:smtp:from"];
+                string toEmail = ConfigurationManager.AppSettings["app:supportticket:smtp:createticket:to"];
+                string emailBody = $"Bilgi danışma merkezinde yeni bir soru soruldu.";
+                _messageService.SendEmail(toEmail, fromEmail, emailBody, "Bilgi Danışma Merkezi Yeni Soru", true, null);
+            }
 
             return RedirectToAction("Index");
         }
@@ -100,7 +109,7 @@ namespace Norvovex.Cms.Controllers
             using (var fileService = new SupportFileService())
             {
                 var file = fileService.Get(id.Value);
-                if (file == null)
+                if (file == null || !file.SupportTicketFiles.Any(x => x.SupportTicketResponse.SupportTicket.CreatedBy == DataService.CurrentUser.Id))
                     throw new FileNotFoundException();
 
                 var path = Server.MapPath($"~/files/supportfiles/{file.Id}{System.IO.Path.GetExtension(file.FileOriginalName)}");

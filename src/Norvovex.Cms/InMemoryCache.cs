@@ -6,7 +6,7 @@ namespace Norvovex.Cms
 {
 	public class InMemoryCache
     {
-        public static CacheItemPolicy DefaultPolicy { get; set; } = new CacheItemPolicy
+        public static CacheItemPolicy DefaultPolicy => new CacheItemPolicy
         {
             AbsoluteExpiration = DateTime.Now.AddDays(7),
         };

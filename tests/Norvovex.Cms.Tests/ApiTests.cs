@@ -103,11 +103,16 @@ namespace Norvovex.Cms.Tests
         }
 
         [Fact]
-        public void GetUrl_FetchesAUrlOrAnswersTheErrorsMessage()
+        public void GetUrl_FetchesFromTheListedHostsOrAnswersTheErrorsMessage()
         {
             Assert.Contains("User-agent: *", (string)Json($"/cms-api/GetUrl?url={_site.BaseUrl}/robots.txt"));
             Assert.Equal("About Us", (string)Json($"/cms-api/GetUrlAsJson?url={_site.BaseUrl}/cms-api/GetMenu%3Flang%3Den%26menuId%3Dmain")[0]["title"]);
-            Assert.Equal("Connection refused", (string)Json("/cms-api/GetUrlAsJson?url=http://127.0.0.1:1/"));
+            foreach (var (url, status, message) in new[] { ("GetUrlAsJson?url=http://127.0.0.1:1/", HttpStatusCode.BadGateway, "\"Connection refused\""),
+                ($"GetUrl?url={_site.BaseUrl.Replace("127.0.0.1", "localhost")}/robots.txt", HttpStatusCode.Forbidden, "") }) // app:geturl:hosts lists 127.0.0.1 only
+            {
+                var response = _site.Client.GetAsync("/cms-api/" + url).Result;
+                Assert.Equal((status, message), (response.StatusCode, response.Content.ReadAsStringAsync().Result));
+            }
         }
     }
 }

@@ -73,6 +73,8 @@ namespace Norvovex.Cms.Tests
                 Paths.Run("cp", $"-r \"{Path.Combine(Paths.Src, dir)}\" \"{Path.Combine(Root, dir)}\"");
             foreach (var file in new[] { "Global.asax", "Web.config" })
                 File.Copy(Path.Combine(Paths.Src, file), Path.Combine(Root, file));
+            var config = Path.Combine(Root, "Web.config"); // GetUrl may fetch from the site itself
+            File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"app:geturl:hosts\" value=\"\"", "key=\"app:geturl:hosts\" value=\"127.0.0.1\""));
             Directory.CreateDirectory(Path.Combine(Root, "App_Data"));
             Paths.CreateDatabase(Path.Combine(Root, "App_Data", "site.db"));
 

@@ -39,7 +39,11 @@ namespace Norvovex.Cms.Tests
             : base("/", Mvc.Root, path.TrimStart('/'), query ?? "", TextWriter.Null) =>
             (_verb, _cookies, _body) = (verb, cookies, Encoding.UTF8.GetBytes(form ?? ""));
 
+        public bool Https { get; set; }
+
         public override string GetHttpVerbName() => _verb;
+        public override bool IsSecure() => Https;
+        public override int GetLocalPort() => Https ? 443 : 80;
         public override string GetKnownRequestHeader(int index) =>
             index == HeaderCookie ? _cookies : index == HeaderContentLength ? _body.Length.ToString() :
             index == HeaderContentType ? "application/x-www-form-urlencoded" : null;
@@ -56,6 +60,7 @@ namespace Norvovex.Cms.Tests
         public static readonly string Root = Path.Combine(Path.GetTempPath(), "nvx-web-" + Guid.NewGuid().ToString("N"));
         public readonly HttpCookieCollection Cookies = new HttpCookieCollection();
         public HttpContext Context;
+        public bool Https;
         private ActionResult _result;
         private Action<ActionResult> _view;
 
@@ -81,7 +86,7 @@ namespace Norvovex.Cms.Tests
             domain.SetData(".appPath", Root + "/");
             domain.SetData(".appVPath", "/");
             domain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
-            Context = new HttpContext(new FakeRequest(verb, path, query, string.Join("; ", Cookies.AllKeys.Select(k => k + "=" + Cookies[k].Value)), form));
+            Context = new HttpContext(new FakeRequest(verb, path, query, string.Join("; ", Cookies.AllKeys.Select(k => k + "=" + Cookies[k].Value)), form) { Https = Https });
             var sync = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(null);
             HttpContext.Current = Context;
@@ -121,6 +126,18 @@ namespace Norvovex.Cms.Tests
             return mvc;
         }
 
+        // signed in, then stored with the user's own group, as the CMS may store it
+        public static Mvc StoredByTheCms(string user)
+        {
+            var mvc = SignedIn(user);
+            mvc.Request("GET", "/tr/x", null, null, () =>
+            {
+                using (var cms = new CmsService("tr"))
+                    cms.SetUser(new AuthenticatedUser(cms.Db.Users.Single(x => x.UserName == user)), false);
+            });
+            return mvc;
+        }
+
         public FormsAuthenticationTicket FormsTicket => FormsAuthentication.Decrypt(Cookies[FormsAuthentication.FormsCookieName].Value);
     }
 
@@ -153,6 +170,7 @@ namespace Norvovex.Cms.Tests
             Assert.Equal("Invalid login credentials", wrong.ViewData.ModelState["Login"].Errors.Single().ErrorMessage);
             Assert.Empty(mvc.Cookies);
 
+            Assert.Equal("/tr", mvc.Run<RedirectResult>(new HomeController(), "Login", "POST", form: "Username=uye&Password=Parola123&ReturnUrl=https://example.org/").Url);
             Assert.Equal("/tr/destek", mvc.Run<RedirectResult>(new HomeController(), "Login", "POST", form: "Username=uye&Password=Parola123&ReturnUrl=/tr/destek").Url);
             var user = JsonConvert.DeserializeObject<AppUser>(mvc.FormsTicket.UserData);
             Assert.Equal(("uye", "User", false), (user.Name, user.Roles.Single(), mvc.FormsTicket.Expired));
@@ -174,13 +192,7 @@ namespace Norvovex.Cms.Tests
         {
             new Mvc().Run<HttpUnauthorizedResult>(new TicketController(), "Index");
 
-            var other = Mvc.SignedIn("uye2"); // then the user's own group 2000…, as the CMS may store it
-            other.Request("GET", "/tr/x", null, null, () =>
-            {
-                using (var cms = new CmsService("tr"))
-                    cms.SetUser(new AuthenticatedUser(cms.Db.Users.Single(x => x.UserName == "uye2")), false);
-            });
-            other.Run<HttpUnauthorizedResult>(new TicketController(), "Index");
+            Mvc.StoredByTheCms("uye2").Run<HttpUnauthorizedResult>(new TicketController(), "Index"); // group 2000…
         }
 
         [Fact]
@@ -264,6 +276,20 @@ namespace Norvovex.Cms.Tests
         }
 
         [Fact]
+        public void Detail_CreateUpdate_AndDownload_RefuseAnotherMembersTicket()
+        {
+            var other = Mvc.SignedIn("uye2");
+            foreach (var action in new[] { "Detail", "CreateUpdate" })
+                Assert.Equal("Index", other.Run<RedirectToRouteResult>(new TicketController(), action, query: "id=" + Ticket1).RouteValues["action"]);
+            string token = null;
+            other.Run<ViewResult>(new TicketController(), "CreateUpdate", view: v => token = new HtmlHelper(new ViewContext(), new ViewPage()).AntiForgeryToken().ToString());
+            other.Run<RedirectToRouteResult>(new TicketController(), "CreateUpdate", "POST", form: $"__RequestVerificationToken={Regex.Match(token, "value=\"([^\"]+)\"").Groups[1].Value}&Id={Ticket1}&SubjectId=9002&Message=Değişti");
+            using (var db = new SiteDataEntities())
+                Assert.Equal("Aidat ne zaman?", db.SupportTickets.Find(Ticket1).Message);
+            Assert.Throws<FileNotFoundException>(() => other.Run<FilePathResult>(new TicketController(), "Download", query: "id=" + File1));
+        }
+
+        [Fact]
         public void GetCount_CountsTheTicketsOfAStatusForAVisitorToo()
         {
             Assert.Equal("2", new Mvc().Run<ContentResult>(new TicketController(), "GetCount", query: "status=8009").Content);
@@ -297,6 +323,19 @@ namespace Norvovex.Cms.Tests
             var found = mvc.Run<RedirectResult>(new HomeController(), "OldUrlRedirect", path: "/eski/sayfa.asp", query: "id=7");
             Assert.Equal((true, "~/tr/etkinlik-gun?id=7"), (found.Permanent, found.Url));
             Assert.Equal("~/tr/", mvc.Run<RedirectResult>(new HomeController(), "OldUrlRedirect", path: "/eski/sayfa.asp", query: "id=8").Url);
+            Assert.Equal("~/tr/etkinlik-gun?id=7", new Mvc { Https = true }.Run<RedirectResult>(new HomeController(), "OldUrlRedirect", path: "/eski/sayfa.asp", query: "id=7").Url);
+        }
+
+        [Fact]
+        public void Ccfas_CopiesASitesPagesForAnAdministratorOnly()
+        {
+            const string query = "sourceSiteId=a0000000-0000-0000-0000-000000000001&destSiteId=a0000000-0000-0000-0000-000000000002&sorting=3000";
+            Mvc.SignedIn("uye").Run<HttpUnauthorizedResult>(new HomeController(), "CopyContentFromAnotherSite", query: query);
+            new Mvc().Run<HttpUnauthorizedResult>(new HomeController(), "CopyContentFromAnotherSite", "POST"); // the remote copy
+            var copied = Mvc.StoredByTheCms("uye2").Run<JsonResult>(new HomeController(), "CopyContentFromAnotherSite", query: query);
+            Assert.Contains("\"Content\":2", JsonConvert.SerializeObject(copied.Data));
+            using (var db = new SiteDataEntities())
+                Assert.Equal(new[] { "varsayilan", "varsayilanli" }, db.Pages.Where(x => x.SiteID == new Guid("a0000000-0000-0000-0000-000000000002") && x.FileName.StartsWith("varsayilan")).Select(x => x.FileName).OrderBy(x => x).ToArray());
         }
 
         [Fact]
@@ -324,11 +363,13 @@ namespace Norvovex.Cms.Tests
         }
 
         [Fact]
-        public void FileDownload_SendsAFileUnderTheWebRootAsAnAttachment()
+        public void FileDownload_SendsAFileUnderFilesDownloadsAsAnAttachment()
         {
-            var (mvc, path) = (new Mvc(), Path.Combine(Mvc.Root, "files", "belge.txt"));
+            var (mvc, path) = (new Mvc(), Path.Combine(Mvc.Root, "files", "downloads", "belge.txt"));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, "belge");
-            var file = mvc.Run<FilePathResult>(new FileController(), "Download", query: "path=files/belge.txt");
+            mvc.Run<HttpNotFoundResult>(new FileController(), "Download", query: "path=Web.config");
+            var file = mvc.Run<FilePathResult>(new FileController(), "Download", query: "path=files/downloads/belge.txt");
             Assert.Equal((path, "text/plain"), (file.FileName, file.ContentType));
             Assert.Equal("attachment; filename=belge.txt", mvc.Context.Response.Headers["Content-Disposition"]);
         }

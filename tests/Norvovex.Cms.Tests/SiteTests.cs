@@ -155,11 +155,9 @@ namespace Norvovex.Cms.Tests
         }
 
         [Fact]
-        public void Ccfas_CopiesASitesPagesToTheOtherSite()
+        public void Ccfas_RefusesAVisitor() // an administrator's copy: HandlerTests
         {
-            Assert.Contains("\"Content\":2", Text("/ccfas?sourceSiteId=a0000000-0000-0000-0000-000000000001&destSiteId=a0000000-0000-0000-0000-000000000002&sorting=3000"));
-            Assert.Equal("/en/varsayilan", Get("/en/varsayilanli").Headers.Location.OriginalString);
-            Assert.Contains("<h1>Varsayılan</h1>", Text("/en/varsayilan"));
+            Assert.Equal(HttpStatusCode.Unauthorized, Get("/ccfas?sourceSiteId=a0000000-0000-0000-0000-000000000001&destSiteId=a0000000-0000-0000-0000-000000000002&sorting=3000").StatusCode);
         }
 
         [Fact]

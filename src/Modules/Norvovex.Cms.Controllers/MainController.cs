@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Mvc;
 using Norvovex.Cms.Auth;
+using Norvovex.Cms.Helpers;
 using Norvovex.Cms.Models;
 using Norvovex.Cms.Services;
 
@@ -279,9 +280,10 @@ namespace Norvovex.Cms.Controllers
             if (!path.StartsWith("~/"))
                 path = "~/" + path;
 
-            string pPath = Server.MapPath(path);
+            string pPath = System.IO.Path.GetFullPath(Server.MapPath(path));
+            string filesFolder = System.IO.Path.GetFullPath(Server.MapPath(path.Remove(path.Length - file.Length))).TrimEnd('/', '\\') + System.IO.Path.DirectorySeparatorChar;
 
-            if (!System.IO.File.Exists(pPath))
+            if (!pPath.StartsWith(filesFolder) || !System.IO.File.Exists(pPath))
                 return new HttpNotFoundResult();
 
             string fileName = System.IO.Path.GetFileName(pPath);
@@ -307,6 +309,7 @@ namespace Norvovex.Cms.Controllers
 
         [HttpGet]
         [Route("~/ccfas")]
+        [AuthorizeUser("10000000-0000-0000-0000-000000000000", "20000000-0000-0000-0000-000000000000")]
 
         public async Task<ActionResult> CopyContentFromAnotherSite(Guid sourceSiteId, Guid destSiteId, string sorting)
         {
@@ -378,8 +381,10 @@ namespace Norvovex.Cms.Controllers
                 {
                     await db.SaveChangesAsync();
                 }
-                catch
-                { }
+                catch (Exception ex)
+                {
+                    return Json(new { Status = false, Info = ex.Message }, JsonRequestBehavior.AllowGet);
+                }
 
                 var sourcePages = db.Pages.Where(x => x.SiteID == sourceSiteId);
 
@@ -451,6 +456,7 @@ namespace Norvovex.Cms.Controllers
 
 
 
+        [AuthorizeUser("10000000-0000-0000-0000-000000000000", "20000000-0000-0000-0000-000000000000")]
         public async Task<ActionResult> CopyContentFromAnotherSite(string server, string database, string user, string pass, string siteName, string sorting, string targetSiteName = null)
         {
             var securityDefinitions = new List<Models.PageSecurty> {
@@ -508,13 +514,13 @@ namespace Norvovex.Cms.Controllers
             using (var dbRemote = new RemoteSiteDataEntities(remoteConnection.ConnectionString))
             using (var dbLocal = new SiteDataEntities())
             {
-                siteName = siteName.ToUpperInvariant();
+                siteName = (siteName ?? "").ToUpperInvariant();
                 var siteId = dbLocal.Sites.FirstOrDefault(x => x.SiteFolderName == (targetSiteName ?? siteName))?.SiteID;
 
                 if (!siteId.HasValue)
                     return Json(new { Status = false, Info = "Site not found" }, JsonRequestBehavior.AllowGet);
 
-                var remoteBaseSorting = sorting.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                var remoteBaseSorting = (sorting ?? "").Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
                 string lastSorting = (await dbLocal.Pages.Where(x => x.SiteID == siteId && x.Sorting.Length == 4).Select(x => x.Sorting).OrderBy(x => x).ToListAsync()).LastOrDefault() ?? "0999";
                 int s = int.Parse(lastSorting) + 1;
@@ -531,7 +537,7 @@ namespace Norvovex.Cms.Controllers
                 var localMenus = await dbLocal.Menus.ToListAsync();
                 var remoteMenus = await dbRemote.Database.SqlQuery<Models.Menu>($"SELECT * FROM Menus WHERE SiteID = '{remoteSiteId}'").ToListAsync();
 
-                foreach (var remotePage in await dbRemote.Database.SqlQuery<Models.Page>($"SELECT * FROM Pages WHERE Sorting LIKE @p0 + '%' AND SiteId = '{remoteSiteId}' ORDER BY Sorting", sorting).ToListAsync())
+                foreach (var remotePage in await dbRemote.Database.SqlQuery<Models.Page>($"SELECT * FROM Pages WHERE Sorting LIKE @p0 + '%' AND SiteId = '{remoteSiteId}' ORDER BY Sorting", sorting ?? "").ToListAsync())
                 {
                     string[] aryPageSoring = remotePage.Sorting.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
@@ -604,7 +610,7 @@ namespace Norvovex.Cms.Controllers
                 return RedirectPermanent("~/tr/");
 
             string root = url.Scheme + "://" + url.Host;
-            if (url.Port != 80)
+            if (!url.IsDefaultPort)
                 root += $":{url.Port}";
 
             var pages = DbService.GetAllPages(x => x.OldUrl.Contains(url.PathAndQuery));
@@ -752,7 +758,7 @@ namespace Norvovex.Cms.Controllers
             }, model.IsPersistent);
 
 
-            return Redirect(string.IsNullOrWhiteSpace(model.ReturnUrl) ? string.Format("/{0}", ViewBag.Lang) : model.ReturnUrl);
+            return Redirect(!Url.IsLocalUrl(model.ReturnUrl) ? string.Format("/{0}", ViewBag.Lang) : model.ReturnUrl);
 
 
 

@@ -1,6 +1,8 @@
 using System;
+using System.Configuration;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Http;
@@ -18,11 +20,18 @@ namespace Norvovex.Cms.Controllers
 {
     public class WebApiController : ApiController
     {
-        
+        // GetUrl and GetUrlAsJson fetch only from the hosts that app:geturl:hosts lists (separated by |)
+        private static bool IsAllowedUrl(string url)
+        {
+            var hosts = (ConfigurationManager.AppSettings["app:geturl:hosts"] ?? "").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+            return Uri.TryCreate(url, UriKind.Absolute, out var uri) && hosts.Contains(uri.Host, StringComparer.OrdinalIgnoreCase);
+        }
 
         [HttpGet]
         public async Task<IHttpActionResult> GetUrl(string url)
         {
+            if (!IsAllowedUrl(url))
+                return StatusCode(HttpStatusCode.Forbidden);
             string result = "";
             try
             {
@@ -34,7 +43,7 @@ namespace Norvovex.Cms.Controllers
             }
             catch (Exception ex)
             {
-                result = ex.Message;
+                return Content(HttpStatusCode.BadGateway, ex.Message);
             }
             return Ok(result);
         }
@@ -42,6 +51,8 @@ namespace Norvovex.Cms.Controllers
         [HttpGet]
         public async Task<IHttpActionResult> GetUrlAsJson(string url)
         {
+            if (!IsAllowedUrl(url))
+                return StatusCode(HttpStatusCode.Forbidden);
             try
             {
                 using (var client = new HttpClient())
@@ -53,7 +64,7 @@ namespace Norvovex.Cms.Controllers
             }
             catch (Exception ex)
             {
-                return Ok(ex.Message);
+                return Content(HttpStatusCode.BadGateway, ex.Message);
             }
         }
 
@@ -192,7 +203,7 @@ namespace Norvovex.Cms.Controllers
                         page.PageImages = di.Exists ? di.GetFiles().ToList().Select(x => new FileInfoViewModel()
                         {
                             Name = x.Name,
-                            Url = Path.Combine(pageFilesRoot, "Images", x.Name),
+                            Url = pageFilesRoot + "/Images/" + x.Name,
                             Size = x.Length,
                             Extension = x.Extension,
                             MimeType = System.Web.MimeMapping.GetMimeMapping(x.Name)
@@ -203,7 +214,7 @@ namespace Norvovex.Cms.Controllers
                             ? di.GetFiles().ToList().Select(x => new FileInfoViewModel()
                             {
                                 Name = x.Name,
-                                Url = Path.Combine(pageFilesRoot, "Files", x.Name),
+                                Url = pageFilesRoot + "/Files/" + x.Name,
                                 Size = x.Length,
                                 Extension = x.Extension,
                                 MimeType = System.Web.MimeMapping.GetMimeMapping(x.Name)

@@ -45,7 +45,7 @@ namespace Norvovex.Cms.HtmlHelpers
             var imgTag = img.ToString(TagRenderMode.SelfClosing);
 
             if (lazy)
-                imgTag = imgTag.Replace("src", "data-original");
+                imgTag = imgTag.Replace(" src=", " data-original=");
 
             return MvcHtmlString.Create(imgTag);
         }
@@ -136,7 +136,7 @@ namespace Norvovex.Cms.HtmlHelpers
         
         public static MvcHtmlString ImageLazy(this HtmlHelper htmlHelper, string src, int width, int height, bool crop, bool deleteOriginal, object imageAttributes = null)
         {
-            return MvcHtmlString.Create(htmlHelper.Image(src, null, width, height, crop, deleteOriginal, imageAttributes).ToString().Replace("src", "data-original"));
+            return MvcHtmlString.Create(htmlHelper.Image(src, null, width, height, crop, deleteOriginal, imageAttributes).ToString().Replace(" src=", " data-original="));
         }
 
         public static MvcHtmlString PhotoGallery(this HtmlHelper htmlHelper, IEnumerable<FileInfo> files, int width = 300, int height = 300, int largerSize = 0, bool crop = false, object attributes = null)

@@ -11,7 +11,7 @@ UPDATE p SET PageID = 'f0000000-0000-0000-0000-000000000008', Sorting = '4000', 
 UPDATE p SET PageID = 'f0000000-0000-0000-0000-000000000009', Sorting = '4001', FileName = 'pasif', Title = 'Pasif', IsActive = 0; INSERT INTO Pages SELECT * FROM p;
 UPDATE p SET PageID = 'f0000000-0000-0000-0000-000000000010', Sorting = '4002', FileName = 'gelecek', Title = 'Gelecek', IsActive = 1, PublishStartDate = '2099-01-01 00:00:00'; INSERT INTO Pages SELECT * FROM p;
 UPDATE p SET PageID = 'f0000000-0000-0000-0000-000000000011', Sorting = '4003', FileName = 'dis-baglanti', Title = 'Dış bağlantı', PublishStartDate = NULL, StaticPage = 'https://example.org/'; INSERT INTO Pages SELECT * FROM p;
-UPDATE p SET StaticPage = NULL, OldUrl = '/eski/sayfa.asp?id=7';
+UPDATE p SET StaticPage = NULL, OldUrl = 'http://127.0.0.1/eski/sayfa.asp?id=7,https://127.0.0.1/eski/sayfa.asp?id=7';
 UPDATE p SET PageID = 'f0000000-0000-0000-0000-000000000021', Sorting = '5001', FileName = 'etkinlik-gun', Title = 'Bir gün', Tags = '["etkinlik"]', EventStartDate = '2026-03-05 10:00:00', EventEndDate = '2026-03-05 12:00:00'; INSERT INTO Pages SELECT * FROM p;
 UPDATE p SET OldUrl = NULL;
 UPDATE p SET PageID = 'f0000000-0000-0000-0000-000000000022', Sorting = '5002', FileName = 'etkinlik-ay', Title = 'Aynı ay', Tags = '["etkinlik","seminer"]', EventStartDate = '2026-03-10 10:00:00', EventEndDate = '2026-03-12 12:00:00'; INSERT INTO Pages SELECT * FROM p;

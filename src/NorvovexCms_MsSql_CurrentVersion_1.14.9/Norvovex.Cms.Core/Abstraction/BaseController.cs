@@ -63,7 +63,7 @@ namespace Norvovex.Cms.Abstraction
 
     public void SetPageTitleFromConfig(string configPageName, string pageName, string fallbackTitle)
     {
-      this.SetPageTitleFromConfigAsync(configPageName, pageName, fallbackTitle).ConfigureAwait(false).GetAwaiter().GetResult();
+      Task.Run(() => this.SetPageTitleFromConfigAsync(configPageName, pageName, fallbackTitle)).GetAwaiter().GetResult();
     }
 
     public async Task SetPageTitleFromConfigAsync(
@@ -147,6 +147,13 @@ namespace Norvovex.Cms.Abstraction
     {
       this.DbService.Dispose();
       base.OnResultExecuted(filterContext);
+    }
+
+    // also when the action or its result failed, and OnResultExecuted did not run
+    protected override void Dispose(bool disposing)
+    {
+      this.DbService?.Dispose();
+      base.Dispose(disposing);
     }
   }
 }
