@@ -35,30 +35,29 @@ namespace Norvovex.Cms.Abstraction
 
     private dynamic Loadi18NFiles()
     {
-      DirectoryInfo info = new DirectoryInfo(this.Server.MapPath("~/files/i18n/" + this.Lang));
+      DirectoryInfo info = new DirectoryInfo(this.Server.MapPath(i18nFolder + this.Lang));
       FileInfo[] files = info.GetFiles("*.json");
-      Dictionary<string, dynamic> dictionary = ((IEnumerable<FileInfo>) files).ToDictionary<FileInfo, string, dynamic>((Func<FileInfo, string>) (fi => Path.GetFileNameWithoutExtension(fi.Name)), (Func<FileInfo, dynamic>) (fi => InMemoryCache.Get<dynamic>(new
+      Dictionary<string, dynamic> dictionary = files.ToDictionary(fi => Path.GetFileNameWithoutExtension(fi.Name), fi => InMemoryCache.Get<dynamic>(new
       {
         Path = fi.FullName,
         LastWriteTimeUtc = fi.LastWriteTimeUtc
-      }, (Func<dynamic>) (() =>
+      }, () =>
       {
-        string str = System.IO.File.ReadAllText(fi.FullName, Encoding.UTF8);
-        return JsonConvert.DeserializeObject<dynamic>(str);
-      }))));
-      dynamic d1 = dictionary["site"];
-      foreach (string str in ((IEnumerable<string>) dictionary.Keys).Where<string>((Func<string, bool>) (x => x != "site")))
+        string json = System.IO.File.ReadAllText(fi.FullName, Encoding.UTF8);
+        return JsonConvert.DeserializeObject<dynamic>(json);
+      }));
+      dynamic site = dictionary["site"];
+      foreach (string name in dictionary.Keys.Where(x => x != "site"))
       {
         try
         {
-          d1[str] = dictionary[str];
+          site[name] = dictionary[name];
         }
         catch
         {
         }
       }
-      dynamic d2 = d1;
-      return d2;
+      return site;
     }
 
     public void SetPageTitleFromConfig(string configPageName, string pageName, string fallbackTitle)
@@ -71,7 +70,7 @@ namespace Norvovex.Cms.Abstraction
       string pageName,
       string fallbackTitle)
     {
-      Guid id = BaseController.GetPageIdFromConfig(configPageName, this.Lang);
+      Guid id = GetPageIdFromConfig(configPageName, this.Lang);
       DataResult<PageViewModel> content = await this.DbService.GetPageAsync(id, false, 0, 0, "");
       this.ViewBag.PageId = content.Data?.PageId;
       this.ViewBag.Title = content.Data?.Title ?? fallbackTitle;
@@ -80,38 +79,38 @@ namespace Norvovex.Cms.Abstraction
 
     public RedirectResult RedirectPermanentHtmlExtensions(string urlToRedirect)
     {
-      string str1 = this.Request.QueryString.ToString();
-      string str2 = !string.IsNullOrWhiteSpace(str1) ? "?" + str1 : "";
-      return this.RedirectPermanent(urlToRedirect + str2);
+      string qs = this.Request.QueryString.ToString();
+      string queryString = !string.IsNullOrWhiteSpace(qs) ? "?" + qs : "";
+      return this.RedirectPermanent(urlToRedirect + queryString);
     }
 
     public static Guid GetPageIdFromConfig(string pageName, string lang = "tr")
     {
-      Guid empty = Guid.Empty;
+      Guid id = Guid.Empty;
       try
       {
-        empty = new Guid(ConfigurationManager.AppSettings["app:pageid:" + pageName + ":" + lang]);
+        id = new Guid(ConfigurationManager.AppSettings["app:pageid:" + pageName + ":" + lang]);
       }
       catch
       {
       }
-      return empty;
+      return id;
     }
 
     public async Task<Dictionary<string, List<MenuItemViewModel>>> GetMenuItemsAsync()
     {
-      List<string> menuIdList = await this.DbService.Db.Menus.Where(x => x.SiteID == this.DbService.SiteId).Select(x => x.MenuID).ToListAsync<string>();
+      List<string> menuIdList = await this.DbService.Db.Menus.Where(x => x.SiteID == this.DbService.SiteId).Select(x => x.MenuID).ToListAsync();
       Dictionary<string, List<MenuItemViewModel>> dictionary = new Dictionary<string, List<MenuItemViewModel>>();
       foreach (string menuId in menuIdList)
       {
         try
         {
-          List<MenuItemViewModel> menuAsync = await this.DbService.GetMenuAsync(menuId, null, null, 0);
-          dictionary.Add(menuId, menuAsync);
+          List<MenuItemViewModel> menu = await this.DbService.GetMenuAsync(menuId, null, null, 0);
+          dictionary.Add(menuId, menu);
         }
         catch (Exception ex)
         {
-          Console.WriteLine((object) ex);
+          Console.WriteLine(ex);
         }
       }
       return dictionary;
@@ -120,13 +119,13 @@ namespace Norvovex.Cms.Abstraction
     protected override void OnActionExecuting(ActionExecutingContext filterContext)
     {
       this.DbService = new CmsService("");
-      string str = "~/Views/Shared";
+      string sharedViewsPath = "~/Views/Shared";
       this.Lang = this.ViewBag.Lang = this.DbService.Lang.ToLowerInvariant();
       this.MainViewsPath = "~/Views/Home";
-      this.DisplayTemplatesPath = str + "/DisplayTemplates";
-      this.LayoutPath = str + "/_Layout-" + this.DbService.Lang + ".cshtml";
+      this.DisplayTemplatesPath = sharedViewsPath + "/DisplayTemplates";
+      this.LayoutPath = sharedViewsPath + "/_Layout-" + this.DbService.Lang + ".cshtml";
       Uri url = this.HttpContext.Request.Url;
-      this.ViewBag.Url = url != null ? url.ToString() : (string) null;
+      this.ViewBag.Url = url != null ? url.ToString() : null;
       this.ViewBag.PageImage = this.ViewBag.Url;
       this.ViewBag.PageTags = this.DbService.CurrentSite?.Meta_Keywords;
       this.ViewBag.SiteUrl = url?.Scheme + "://" + url?.Authority + this.Url.Content("~");
