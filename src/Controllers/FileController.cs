@@ -35,19 +35,19 @@ namespace Norvovex.Cms.Controllers
             if (!System.IO.File.Exists(fPath))
                 return new HttpNotFoundResult();
 
-            string rizedfPathName = GetCachedFileName(imagePath, width, height, crop, deleteOriginal);
-            string rizedfPath = Server.MapPath("~/App_Data/Temp/" + rizedfPathName);
-            string mimeType = System.Web.MimeMapping.GetMimeMapping(rizedfPath);
+            string resizedFileName = GetCachedFileName(imagePath, width, height, crop, deleteOriginal);
+            string resizedPath = Server.MapPath("~/App_Data/Temp/" + resizedFileName);
+            string mimeType = System.Web.MimeMapping.GetMimeMapping(resizedPath);
 
-            if (!System.IO.File.Exists(rizedfPath))
+            if (!System.IO.File.Exists(resizedPath))
             {
-                bool iscrop = crop == 1 ? true : false;
-                bool isDeleteOriginal = deleteOriginal == 1 ? true : false;
+                bool isCrop = crop == 1;
+                bool isDeleteOriginal = deleteOriginal == 1;
 
-                Imaging.ResizeImage(fPath, rizedfPath, width, height, isDeleteOriginal, iscrop, false, true, false, false, false);
+                Imaging.ResizeImage(fPath, resizedPath, width, height, isDeleteOriginal, isCrop, false, true, false, false, false);
             }
 
-            return File(rizedfPath, mimeType, fileName);
+            return File(resizedPath, mimeType, fileName);
         }
 
         private static string GetCachedFileName(string fPath, int w, int h, int crop, int deleteOriginal)

@@ -148,7 +148,7 @@ namespace Norvovex.Cms.Controllers
             ViewBag.PageId = data.PageId;
 
 
-            ViewBag.PageFilesRoot = $"{("~/files/downloads/PageFiles")}/{{{data.PageId}}}";
+            ViewBag.PageFilesRoot = $"~/files/downloads/PageFiles/{{{data.PageId}}}";
             DirectoryInfo di = new DirectoryInfo(Server.MapPath(string.Format("{0}/Images", (string)ViewBag.PageFilesRoot)));
             data.Images = di.Exists ? di.GetFiles().ToList() : null;
             di = new DirectoryInfo(Server.MapPath(string.Format("{0}/Files", (string)ViewBag.PageFilesRoot)));
@@ -208,8 +208,7 @@ namespace Norvovex.Cms.Controllers
                     if (!Uri.IsWellFormedUriString(url, UriKind.RelativeOrAbsolute))
                         continue;
 
-                    DateTime modifed = p.ModifiedOn;
-                    var node = new SimpleSiteMap.SitemapNode(new Uri(ToAbsoluteUrl(url)), modifed, SimpleSiteMap.SitemapFrequency.Daily, 0.5, true);
+                    var node = new SimpleSiteMap.SitemapNode(new Uri(ToAbsoluteUrl(url)), p.ModifiedOn, SimpleSiteMap.SitemapFrequency.Daily, 0.5, true);
                     lst.Add(node);
                 }
                 return lst;
@@ -397,13 +396,13 @@ namespace Norvovex.Cms.Controllers
 
                 foreach (var sourcePage in pages)
                 {
-                    string[] aryPageSoring = sourcePage.Sorting.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] pageSorting = sourcePage.Sorting.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
                     List<string> lstNewSorting = new List<string> { newBaseSorting };
 
-                    for (int i = sourceBaseSorting.Count; i < aryPageSoring.Length; i++)
+                    for (int i = sourceBaseSorting.Count; i < pageSorting.Length; i++)
                     {
-                        lstNewSorting.Add(aryPageSoring[i]);
+                        lstNewSorting.Add(pageSorting[i]);
                     }
 
                     var originalId = sourcePage.PageID;
@@ -539,12 +538,12 @@ namespace Norvovex.Cms.Controllers
 
                 foreach (var remotePage in await dbRemote.Database.SqlQuery<Models.Page>($"SELECT * FROM Pages WHERE Sorting LIKE @p0 + '%' AND SiteId = '{remoteSiteId}' ORDER BY Sorting", sorting ?? "").ToListAsync())
                 {
-                    string[] aryPageSoring = remotePage.Sorting.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] pageSorting = remotePage.Sorting.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
                     List<string> lstNewSorting = new List<string> { newBaseSorting };
-                    for (int i = remoteBaseSorting.Count; i < aryPageSoring.Length; i++)
+                    for (int i = remoteBaseSorting.Count; i < pageSorting.Length; i++)
                     {
-                        lstNewSorting.Add(aryPageSoring[i]);
+                        lstNewSorting.Add(pageSorting[i]);
                     }
 
                     var originalId = remotePage.PageID;

@@ -89,7 +89,7 @@ namespace Norvovex.Cms.Controllers
             {
                 string fromEmail = ConfigurationManager.AppSettings["app:supportticket:smtp:from"];
                 string toEmail = ConfigurationManager.AppSettings["app:supportticket:smtp:createticket:to"];
-                string emailBody = $"Bilgi danışma merkezinde yeni bir soru soruldu.";
+                string emailBody = "Bilgi danışma merkezinde yeni bir soru soruldu.";
                 _messageService.SendEmail(toEmail, fromEmail, emailBody, "Bilgi Danışma Merkezi Yeni Soru", true, null);
             }
 

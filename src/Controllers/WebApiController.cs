@@ -114,7 +114,7 @@ namespace Norvovex.Cms.Controllers
                     var fullCalendarEvent = new FullCalendarEvent
                     {
                         Url = x.Url,
-                        Id = x.PageId.ToString() ?? "",
+                        Id = x.PageId.ToString(),
                         Title = x.Title,
                         AllDay = false,
                         ClassName = x.Tags?.FirstOrDefault() ?? "event",
@@ -198,8 +198,8 @@ namespace Norvovex.Cms.Controllers
 
                         //Page Images & Files
                         //---------------------------------------------------------------------------
-                        var pageFilesRoot = $"{"~/files/downloads/PageFiles"}/{{{page.PageId}}}";
-                        var di = new DirectoryInfo(System.Web.HttpContext.Current.Server.MapPath(pageFilesRoot + $"/Images"));
+                        var pageFilesRoot = $"~/files/downloads/PageFiles/{{{page.PageId}}}";
+                        var di = new DirectoryInfo(System.Web.HttpContext.Current.Server.MapPath(pageFilesRoot + "/Images"));
                         page.PageImages = di.Exists ? di.GetFiles().ToList().Select(x => new FileInfoViewModel()
                         {
                             Name = x.Name,
@@ -209,7 +209,7 @@ namespace Norvovex.Cms.Controllers
                             MimeType = System.Web.MimeMapping.GetMimeMapping(x.Name)
                         }) : null;
 
-                        di = new DirectoryInfo(System.Web.HttpContext.Current.Server.MapPath(pageFilesRoot + $"/Files"));
+                        di = new DirectoryInfo(System.Web.HttpContext.Current.Server.MapPath(pageFilesRoot + "/Files"));
                         page.PageFiles = di.Exists
                             ? di.GetFiles().ToList().Select(x => new FileInfoViewModel()
                             {
