@@ -60,7 +60,7 @@ namespace Norvovex.Cms.HtmlHelpers
             {
                 pageId = (Guid)helper.ViewBag.PageId;
             }
-            catch { };
+            catch { }
 
             MenuItemViewModel parent = Task.Run(async () => await dbService.GetBreadCrumbMenuItemsAsync(pageId)).Result.LastOrDefault();
             RouteValueDictionary attributes = HtmlHelper.AnonymousObjectToHtmlAttributes(htmlAttributes);

@@ -42,7 +42,7 @@ namespace Norvovex.Cms.Services
         {
             try
             {
-                var cls = new City()
+                var entity = new City()
                 {
                     Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id,
                     Name = model.Name,
@@ -55,7 +55,7 @@ namespace Norvovex.Cms.Services
                     Phone = model.Phone,
                     CompanyCount = model.CompanyCount,
                 };
-                Db.Cities.Add(cls);
+                Db.Cities.Add(entity);
                 Db.SaveChanges();
                 return true;
             }
@@ -69,16 +69,16 @@ namespace Norvovex.Cms.Services
         {
             try
             {
-                var cls = Db.Cities.FirstOrDefault(x => x.Id == model.Id);
-                cls.Name = model.Name;
-                cls.Latitude = model.Latitude;
-                cls.Longitude = model.Longitude;
-                cls.Bounds = model.Bounds;
-                cls.Responsible = model.Responsible;
-                cls.Address = model.Address;
-                cls.Email = model.Email;
-                cls.Phone = model.Phone;
-                cls.CompanyCount = model.CompanyCount;
+                var entity = Db.Cities.FirstOrDefault(x => x.Id == model.Id);
+                entity.Name = model.Name;
+                entity.Latitude = model.Latitude;
+                entity.Longitude = model.Longitude;
+                entity.Bounds = model.Bounds;
+                entity.Responsible = model.Responsible;
+                entity.Address = model.Address;
+                entity.Email = model.Email;
+                entity.Phone = model.Phone;
+                entity.CompanyCount = model.CompanyCount;
                 Db.SaveChanges();
                 return true;
             }
@@ -107,10 +107,10 @@ namespace Norvovex.Cms.Services
 
         public void Delete(CityViewModel model)
         {
-            var cls = Db.Cities.FirstOrDefault(x => x.Id == model.Id);
-            if (cls == null)
+            var entity = Db.Cities.FirstOrDefault(x => x.Id == model.Id);
+            if (entity == null)
                 return;
-            Db.Cities.Remove(cls);
+            Db.Cities.Remove(entity);
             Db.SaveChanges();
         }
     }

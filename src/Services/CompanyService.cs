@@ -53,7 +53,7 @@ namespace Norvovex.Cms.Services
         {
             try
             {
-                var cls = new Enterpreneur()
+                var entity = new Enterpreneur()
                 {
                     Id = model.Id,
                     Company = model.Company,
@@ -77,7 +77,7 @@ namespace Norvovex.Cms.Services
                     Visible = model.Visible,
                     Video = model.Video,
                 };
-                Db.Enterpreneurs.Add(cls);
+                Db.Enterpreneurs.Add(entity);
                 Db.SaveChanges();
                 return true;
             }
@@ -91,26 +91,26 @@ namespace Norvovex.Cms.Services
         {
             try
             {
-                var cls = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
-                cls.Company = model.Company;
-                cls.PageName = model.PageName;
-                cls.EstablishedOn = model.EstablishedOn;
-                cls.Founders = model.Founders;
-                cls.City = model.City;
-                cls.Slogan = model.Slogan;
-                cls.Description = model.Description;
-                cls.Website = model.Website;
-                cls.Program = model.Program;
-                cls.ProgramDetails = model.ProgramDetails;
-                cls.Phone = model.Phone;
-                cls.Email = model.Email;
-                cls.Sector = model.Sector;
-                cls.FiledOfActivity = model.FiledOfActivity;
-                cls.Logo = model.Logo;
-                cls.ModifiedOn = DateTime.Now;
-                cls.KvkkPermissionDate = model.KvkkPermissionDate;
-                cls.Visible = model.Visible;
-                cls.Video = model.Video;
+                var entity = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
+                entity.Company = model.Company;
+                entity.PageName = model.PageName;
+                entity.EstablishedOn = model.EstablishedOn;
+                entity.Founders = model.Founders;
+                entity.City = model.City;
+                entity.Slogan = model.Slogan;
+                entity.Description = model.Description;
+                entity.Website = model.Website;
+                entity.Program = model.Program;
+                entity.ProgramDetails = model.ProgramDetails;
+                entity.Phone = model.Phone;
+                entity.Email = model.Email;
+                entity.Sector = model.Sector;
+                entity.FiledOfActivity = model.FiledOfActivity;
+                entity.Logo = model.Logo;
+                entity.ModifiedOn = DateTime.Now;
+                entity.KvkkPermissionDate = model.KvkkPermissionDate;
+                entity.Visible = model.Visible;
+                entity.Video = model.Video;
                 Db.SaveChanges();
                 return true;
             }
@@ -139,10 +139,10 @@ namespace Norvovex.Cms.Services
 
         public void Delete(CompanyViewModel model)
         {
-            var cls = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
-            if (cls == null)
+            var entity = Db.Enterpreneurs.FirstOrDefault(x => x.Id == model.Id);
+            if (entity == null)
                 return;
-            Db.Enterpreneurs.Remove(cls);
+            Db.Enterpreneurs.Remove(entity);
             Db.SaveChanges();
         }
     }

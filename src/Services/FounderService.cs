@@ -40,7 +40,7 @@ namespace Norvovex.Cms.Services
         {
             try
             {
-                var cls = new Founder()
+                var entity = new Founder()
                 {
                     Id = model.Id,
                     EnterpreneurId = model.EnterpreneurId,
@@ -51,7 +51,7 @@ namespace Norvovex.Cms.Services
                     ListOrder = model.ListOrder,
                     CreatedOn = DateTime.Now,
                 };
-                Db.Founders.Add(cls);
+                Db.Founders.Add(entity);
                 Db.SaveChanges();
                 return true;
             }
@@ -65,13 +65,13 @@ namespace Norvovex.Cms.Services
         {
             try
             {
-                var cls = Db.Founders.FirstOrDefault(x => x.Id == model.Id);
-                cls.EnterpreneurId = model.EnterpreneurId;
-                cls.Name = model.Name;
-                cls.Picture = model.Picture;
-                cls.HistoryTxt = model.HistoryTxt;
-                cls.ListOrder = model.ListOrder;
-                cls.Status = model.Status;
+                var entity = Db.Founders.FirstOrDefault(x => x.Id == model.Id);
+                entity.EnterpreneurId = model.EnterpreneurId;
+                entity.Name = model.Name;
+                entity.Picture = model.Picture;
+                entity.HistoryTxt = model.HistoryTxt;
+                entity.ListOrder = model.ListOrder;
+                entity.Status = model.Status;
                 Db.SaveChanges();
                 return true;
             }
@@ -100,10 +100,10 @@ namespace Norvovex.Cms.Services
 
         public void Delete(FounderViewModel model)
         {
-            var cls = Db.Founders.FirstOrDefault(x => x.Id == model.Id);
-            if (cls == null)
+            var entity = Db.Founders.FirstOrDefault(x => x.Id == model.Id);
+            if (entity == null)
                 return;
-            Db.Founders.Remove(cls);
+            Db.Founders.Remove(entity);
             Db.SaveChanges();
         }
     }

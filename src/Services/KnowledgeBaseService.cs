@@ -153,17 +153,17 @@ namespace Norvovex.Cms.Services
 			vm.EntityProperties.ForEach(x => x.EntityId = entity.Id);
 			AddProperties(vm.EntityProperties.ToList());
 
-			var tt = GetPropertyValues("KbCategory").ToList();
-			var categoryTexts = tt.Select(x => x.Text)
+			var categories = GetPropertyValues("KbCategory").ToList();
+			var categoryTexts = categories.Select(x => x.Text)
 				.ToList();
 
-			var ix = tt.Select(x => x.ID).OrderBy(x => x).DefaultIfEmpty(4000).Last() + 1;
+			var nextId = categories.Select(x => x.ID).OrderBy(x => x).DefaultIfEmpty(4000).Last() + 1;
 
 			vm.EntityProperties.Where(y => categoryTexts.All(z => z != y.Value)).ForEach(c =>
 			{
 				Db.PropertyValues.Add(new PropertyValue
 				{
-					ID = ix,
+					ID = nextId,
 					Text = c.Value,
 					Value = c.Value.ToUrlSlug(),
 					Description = null,
@@ -173,7 +173,7 @@ namespace Norvovex.Cms.Services
 				});
 
 				Db.SaveChanges();
-				ix++;
+				nextId++;
 			});
 
 			return GetAsVm(entity.Id);

@@ -119,7 +119,7 @@ namespace Norvovex.Cms.Services
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -145,10 +145,10 @@ namespace Norvovex.Cms.Services
 
         public void Delete(ProductViewModel model)
         {
-            var obj = Db.Products.FirstOrDefault(x => x.Id == model.Id);
-            if (obj == null)
+            var entity = Db.Products.FirstOrDefault(x => x.Id == model.Id);
+            if (entity == null)
                 return;
-            Db.Products.Remove(obj);
+            Db.Products.Remove(entity);
             Db.SaveChanges();
         }
 
@@ -209,10 +209,10 @@ namespace Norvovex.Cms.Services
 
         public void DeleteExcel(ProductViewModel model)
         {
-            var obj = Db.Products.FirstOrDefault(x => x.Code == model.Code);
-            if (obj == null)
+            var entity = Db.Products.FirstOrDefault(x => x.Code == model.Code);
+            if (entity == null)
                 return;
-            Db.Products.Remove(obj);
+            Db.Products.Remove(entity);
             Db.SaveChanges();
         }
 

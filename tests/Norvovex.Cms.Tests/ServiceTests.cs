@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Norvovex.Cms.Tests
 {
-    // the data services (jobs 20-22) on the test database, with the rows of TestData/testdata-services.sql
+    // the data services on the test database, with the rows of TestData/testdata-services.sql
     public static class ServiceData
     {
         public static readonly Guid Uye = new Guid("e0000000-0000-0000-0000-000000000001");
