@@ -1,10 +1,6 @@
 namespace Norvovex.Cms.Models
 {
-    public class ApiResult<T>
+    public class ApiResult : ApiResult<object>
     {
-        public bool Success { get; set; }
-        public string Message { get; set; }
-        public int StatusCode { get; set; }
-        public T Data { get; set; }
     }
 }
